@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class laserAimingScript : MonoBehaviour
+{
+    public bool hasShot;
+}
