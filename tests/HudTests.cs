@@ -54,6 +54,23 @@ public class HudTests : Game
     }
 
     [Fact]
+    public void AtNoHealthTheGameIsOverAndEnterRestarts()
+    {
+        LoadGame();
+        PlayerScript player = Player;
+        player.health = 0;
+        Wait(30);
+        Assert.True(Find("gameOverScreen").activeInHierarchy);
+        Assert.True(player.dead);
+        Press(KeyCode.Return);
+        Wait(2);
+        Assert.NotSame(player, Player);
+        Assert.Equal(10, Player.health);
+        Assert.False(Find("gameOverScreen").activeInHierarchy);
+        Assert.Equal(1, Time.timeScale);
+    }
+
+    [Fact]
     public void MaxScoresAreKeptAcrossRuns()
     {
         LoadGame();

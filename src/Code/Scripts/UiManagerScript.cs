@@ -74,7 +74,7 @@ public class UiManagerScript : MonoBehaviour
         float correctedMaxHealth = (float)System.Math.Round(player.maxHealth, 2);
         healthText.text = $"{correctedHealth}/{correctedMaxHealth}";
 
-        if (player.health <= 0 && !player.dead)
+        if (player.health <= 0)
         {
             if (!hasGameOvered)
             {
