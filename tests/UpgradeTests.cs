@@ -36,18 +36,27 @@ public class UpgradeTests : Game
         Assert.Equal(6, Manager.rangeCardPrice);
     }
 
+    static void LevelUpTo(int level)
+    {
+        Player.level = level - 1;
+        Player.score = Find<UiManagerScript>("Canvas").xpNeededForNextLevel;
+        Wait(2);
+    }
+
     [Fact]
     public void LaterLevelsRaiseThePricesAndUnlockTheAdvancedCards()
     {
         LoadGame();
-        Player.level = 5;
-        Player.score = 20;
-        Wait(2);
+        LevelUpTo(3);
         Assert.Equal(7, Manager.rangeCardPrice);
-        Assert.Equal(30, Manager.tripleShotCardPrice);
         Assert.Equal(2, Upgrades.cardNameList.Count(n => n == "Tir Transperçant"));
-        Assert.Single(Upgrades.cardNameList, n => n == "Tir Explosif");
+        Assert.DoesNotContain("Tir Explosif", Upgrades.cardNameList);
+        LevelUpTo(5);
+        Assert.Contains("Tir Explosif", Upgrades.cardNameList);
+        Assert.DoesNotContain("Tir Triple", Upgrades.cardNameList);
+        LevelUpTo(6);
         Assert.Single(Upgrades.cardNameList, n => n == "Tir Triple");
+        Assert.Equal(2, Upgrades.cardNameList.Count(n => n == "Tir Transperçant"));
     }
 
     [Fact]

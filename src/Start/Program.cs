@@ -45,7 +45,7 @@ public static class Program
             case "hold":
             case "release":
             case "press":
-                if (!Enum.TryParse(argument, out KeyCode key) || !Enum.IsDefined(key))
+                if (!Enum.TryParse(argument, true, out KeyCode key) || !Enum.IsDefined(key))
                 {
                     Console.WriteLine($"Touche inconnue : {argument}");
                     break;

@@ -7,7 +7,6 @@ using UnityEngine.UI;
 public static class Scenes
 {
     static readonly Color saColor = new Color(0.35f, 0.9f, 0.4f), sbColor = new Color(1f, 0.8f, 0.2f), scColor = new Color(0.85f, 0.3f, 0.9f);
-    static readonly Color grayColor = new Color(0.15f, 0.15f, 0.15f, 0f);
 
     public static void Register()
     {
@@ -35,7 +34,6 @@ public static class Scenes
         menuManager.saColor = saColor;
         menuManager.sbColor = sbColor;
         menuManager.scColor = scColor;
-        menuManager.grayColor = grayColor;
         menuManager.creditsWindow = creditsWindow;
         menuManager.menuTriangle = menuTriangle;
         menuManager.MainCamera = camera;
@@ -123,16 +121,10 @@ public static class Scenes
         Engine.Asset(upgradeCard);
 
         // enemies
-        TriangleAScript triangleA = Enemy<TriangleAScript>("TriangleA");
-        triangleA.spriteRenderer = triangleA.GetComponent<SpriteRenderer>();
-        triangleA.rb = triangleA.GetComponent<Rigidbody2D>();
-        triangleA.Coins = coin;
+        TriangleAScript triangleA = Enemy<TriangleAScript>("TriangleA", coin);
         triangleA.circleCollider = triangleA.gameObject;
 
-        TriangleBScript triangleB = Enemy<TriangleBScript>("TriangleB");
-        triangleB.spriteRenderer = triangleB.GetComponent<SpriteRenderer>();
-        triangleB.rb = triangleB.GetComponent<Rigidbody2D>();
-        triangleB.Coins = coin;
+        TriangleBScript triangleB = Enemy<TriangleBScript>("TriangleB", coin);
         triangleB.triangleBExplosionArea = triangleB.gameObject.AddComponent<CircleCollider2D>();
         triangleB.triangleBExplosionArea.isTrigger = true;
         triangleB.triangleBExplosionArea.radius = 4;
@@ -142,40 +134,14 @@ public static class Scenes
         triangleB.flashAnimator.enabled = false;
         triangleB.audioClips = Clips("triangleBExplosion");
 
-        LittleTriangleScript triangleC = Enemy<LittleTriangleScript>("TriangleC");
-        triangleC.spriteRenderer = triangleC.GetComponent<SpriteRenderer>();
-        triangleC.rb = triangleC.GetComponent<Rigidbody2D>();
-        triangleC.Coins = coin;
+        LittleTriangleScript triangleC = Enemy<LittleTriangleScript>("TriangleC", coin);
+        SquareAScript squareA = Enemy<SquareAScript>("SquareA", coin);
+        SquareBScript squareB = Enemy<SquareBScript>("SquareB", coin);
+        SquareCScript squareC = Enemy<SquareCScript>("SquareC", coin);
+        DiamondAScript diamondA = Enemy<DiamondAScript>("DiamondA", coin);
+        DiamondBScript diamondB = Enemy<DiamondBScript>("DiamondB", coin);
 
-        SquareAScript squareA = Enemy<SquareAScript>("SquareA");
-        squareA.spriteRenderer = squareA.GetComponent<SpriteRenderer>();
-        squareA.rb = squareA.GetComponent<Rigidbody2D>();
-        squareA.Coins = coin;
-
-        SquareBScript squareB = Enemy<SquareBScript>("SquareB");
-        squareB.spriteRenderer = squareB.GetComponent<SpriteRenderer>();
-        squareB.rb = squareB.GetComponent<Rigidbody2D>();
-        squareB.Coins = coin;
-
-        SquareCScript squareC = Enemy<SquareCScript>("SquareC");
-        squareC.spriteRenderer = squareC.GetComponent<SpriteRenderer>();
-        squareC.rb = squareC.GetComponent<Rigidbody2D>();
-        squareC.Coins = coin;
-
-        DiamondAScript diamondA = Enemy<DiamondAScript>("DiamondA");
-        diamondA.spriteRenderer = diamondA.GetComponent<SpriteRenderer>();
-        diamondA.rb = diamondA.GetComponent<Rigidbody2D>();
-        diamondA.Coins = coin;
-
-        DiamondBScript diamondB = Enemy<DiamondBScript>("DiamondB");
-        diamondB.spriteRenderer = diamondB.GetComponent<SpriteRenderer>();
-        diamondB.rb = diamondB.GetComponent<Rigidbody2D>();
-        diamondB.Coins = coin;
-
-        DiamondCScript diamondC = Enemy<DiamondCScript>("DiamondC");
-        diamondC.spriteRenderer = diamondC.GetComponent<SpriteRenderer>();
-        diamondC.rb = diamondC.GetComponent<Rigidbody2D>();
-        diamondC.Coins = coin;
+        DiamondCScript diamondC = Enemy<DiamondCScript>("DiamondC", coin);
         diamondC.laser = laser;
         diamondC.laserAiming = laserAiming;
         diamondC.audioClips = Clips("laser");
@@ -318,15 +284,18 @@ public static class Scenes
         uiManager.gameOverScreen = gameOverScreen;
     }
 
-    // An enemy prefab: tag "enemy", a circle that is not a trigger, a body and a sprite.
-    static T Enemy<T>(string name) where T : MonoBehaviour
+    // An enemy prefab: tag "enemy", a circle that is not a trigger, a body, a sprite and the coin it drops,
+    // set on its script by their names, as in the inspector.
+    static T Enemy<T>(string name, GameObject coin) where T : MonoBehaviour
     {
         GameObject enemy = Asset(name);
         enemy.tag = "enemy";
         enemy.AddComponent<CircleCollider2D>().radius = 0.5f;
-        enemy.AddComponent<Rigidbody2D>();
-        AddSprite(enemy);
-        return enemy.AddComponent<T>();
+        T script = enemy.AddComponent<T>();
+        typeof(T).GetField("rb").SetValue(script, enemy.AddComponent<Rigidbody2D>());
+        typeof(T).GetField("spriteRenderer").SetValue(script, AddSprite(enemy));
+        typeof(T).GetField("Coins").SetValue(script, coin);
+        return script;
     }
 
     static GameObject Asset(string name)

@@ -116,7 +116,7 @@ namespace UnityEngine
             return components.OfType<T>().FirstOrDefault();
         }
 
-        public T[] GetComponentsInChildren<T>()
+        internal T[] GetComponentsInChildren<T>()
         {
             return components.OfType<T>().Concat(transform.children.SelectMany(child => child.gameObject.GetComponentsInChildren<T>())).ToArray();
         }
