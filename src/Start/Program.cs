@@ -29,10 +29,10 @@ public static class Program
             return;
         }
         string argument = words.Length > 1 ? words[1].Trim() : "";
-        string[] numbers = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
         switch (words[0])
         {
             case "mouse":
+                string[] numbers = argument.Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 if (numbers.Length == 2 && float.TryParse(numbers[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) && float.TryParse(numbers[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
                 {
                     Input.mousePosition = new Vector3(x, y, 0);

@@ -87,9 +87,12 @@ namespace UnityEngine
             }
             if (Time.timeScale > 0)
             {
-                foreach (var behaviour in behaviours.Where(b => b.started && IsLive(b)).ToList())
+                foreach (var behaviour in behaviours)
                 {
-                    Send(behaviour, "FixedUpdate");
+                    if (behaviour.started && IsLive(behaviour))
+                    {
+                        Send(behaviour, "FixedUpdate");
+                    }
                 }
                 Physics2D.Step(Time.deltaTime);
             }
@@ -169,8 +172,6 @@ namespace UnityEngine
             sceneToLoad = null;
             var oldObjects = objects.ToList();
             invokes.Clear();
-            timedDestroys.Clear();
-            destroys.Clear();
             Physics2D.contacts.Clear();
             foreach (var gameObject in oldObjects)
             {
