@@ -254,14 +254,16 @@ public class BulletScript : MonoBehaviour
             if (this.transform.localScale.x <= 0.0005)
             {
                 // Except if it's a square C bullet. It should explode
-                if (this.name == "squareCBullet")
+                if (this.name == "squareCBullet" || this.name == "explodingSquareBulletC")
                 {
                     if (!hasExploded)
                     {
                         explosionArea.radius *= startScale / this.transform.localScale.x;
                         gameManager.Explode(explosionArea, gameManager.scColor + gameManager.grayColor, gameManager.scColor - gameManager.grayColor, 150, 0.05f, explosionParticles, this.transform.position);
                         this.name = "explodingSquareBulletC";
+                        soundIndex = 1;
                         Destroy(this.gameObject, 0.1f);
+                        hasExploded = true;
                     }
                 }
                 else
@@ -289,6 +291,6 @@ public class BulletScript : MonoBehaviour
             audio.clip = audioClips[index];
             audio.Play();
         }
-        Destroy(ob, audioClips[index].length);
+        Destroy(ob, audio.clip != null ? audio.clip.length : 0);
     }
 }

@@ -103,7 +103,7 @@ public class CoinsScript : MonoBehaviour
                 audio.clip = audioClips[soundIndex];
                 audio.Play();
             }
-            Destroy(ob, audioClips[soundIndex].length);
+            Destroy(ob, audio.clip != null ? audio.clip.length : 0);
         }
     }
 }

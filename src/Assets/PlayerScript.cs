@@ -172,7 +172,7 @@ public class PlayerScript : MonoBehaviour
         bulletDirectionX= cursorPosition.x - PlayerScreenPosition.x;
         bulletDirectionY= cursorPosition.y - PlayerScreenPosition.y;
         totalDirection = Mathf.Abs(bulletDirectionX) + Mathf.Abs(bulletDirectionY);
-        cursorDirection = new Vector3(bulletDirectionX/totalDirection, bulletDirectionY /totalDirection, 0);
+        cursorDirection = new Vector3(bulletDirectionX/totalDirection, bulletDirectionY /totalDirection, 0).normalized;
 
 
         dashLoadingTimer += Time.deltaTime;
@@ -184,7 +184,7 @@ public class PlayerScript : MonoBehaviour
                 isDashReady = true;
                 PlaySound(2);
             }
-            if (Input.GetKeyDown(KeyCode.Mouse1))
+            if (Input.GetKeyDown(KeyCode.Mouse1) && !dead)
             {
                 dashHorizontal = horizontal;
                 dashVertical = vertical;
@@ -287,7 +287,7 @@ public class PlayerScript : MonoBehaviour
             float shotDirectionX = result.x - PlayerScreenPosition.x;
             float shotDirectionY = result.y - PlayerScreenPosition.y;
             float shotTotalDirection = Mathf.Abs(shotDirectionX) + Mathf.Abs(shotDirectionY);
-            Vector3 shotDirection = new Vector3(shotDirectionX / shotTotalDirection, shotDirectionY / shotTotalDirection, 0);
+            Vector3 shotDirection = new Vector3(shotDirectionX / shotTotalDirection, shotDirectionY / shotTotalDirection, 0).normalized;
             var newbullet = Instantiate(bullet, new Vector3(transform.position.x + shotDirection.x*.45f, transform.position.y + shotDirection.y *.45f, 0), Quaternion.LookRotation(Vector3.forward, shotDirection));
             newbullet.name = "playerBullet";
             BulletScript bulletScript = newbullet.GetComponent<BulletScript>();

@@ -210,9 +210,9 @@ public class SquareCScript : MonoBehaviour
         enemyManagerScript.ShootStrait(transform.rotation * Vector3.left, "squareCBullet", transform);
     }
 
+    static System.Random random = new System.Random();
     public void Shuffle(List<float> list)
     {
-        System.Random random = new System.Random();
         int n = list.Count;
 
         while (n > 1)

@@ -194,7 +194,7 @@ public class TriangleBScript : MonoBehaviour
                 }
 
                 // 自动销毁
-                Destroy(tempAudio, audioClips[soundIndex].length);
+                Destroy(tempAudio, tempAudioSource.clip != null ? tempAudioSource.clip.length : 0);
             }
 
             Destroy(gameObject, .1f);

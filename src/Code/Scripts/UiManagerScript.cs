@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -52,7 +53,7 @@ public class UiManagerScript : MonoBehaviour
     }
     void Update()
     {
-        if (player.health > previousHealth && new List<float>() { (float)System.Math.Round(player.health, 0), (float)System.Math.Round(previousHealth, 0)} != new List<float>() {10, 0})
+        if (player.health > previousHealth && !new List<float>() { (float)System.Math.Round(player.health, 0), (float)System.Math.Round(previousHealth, 0)}.SequenceEqual(new List<float>() {10, 0}))
         {
             GameObject instanciatedHealthIndicator = Instantiate(healthIndicator, new Vector3(-4.3f, 4.47f), transform.rotation, canvas.transform);
             instanciatedHealthIndicator.name = System.Math.Round(player.health - previousHealth, 1).ToString();
