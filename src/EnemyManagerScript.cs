@@ -36,10 +36,10 @@ public class EnemyManagerScript : MonoBehaviour
         Vector3 bulletDirection = new Vector3(correctedDistanceX / totalDistance, correctedDistanceY / totalDistance, 0).normalized; // Get normalized vector3 information (x and y) by deviding it by the absolute sum of each value
         GameObject bullet1 = Instantiate(bullet, new Vector3(currentTransform.position.x + bulletDirection.x * 0.4f, currentTransform.position.y + bulletDirection.y * 0.4f, 0), bullet.transform.rotation);
         bullet1.name = name;
-        BulletScript bulltBullet1 = bullet1.GetComponent<BulletScript>();
+        BulletScript bulletScript1 = bullet1.GetComponent<BulletScript>();
         Transform bulletTransform1 = bullet1.GetComponent<Transform>(); // Get the bullet transform to rotate it
-        bulltBullet1.direction = bulletDirection; // Keep the direction of the first bullet. Get direction in vector3 coords
-        bulletTransform1.rotation = Quaternion.LookRotation(Vector3.forward, bulltBullet1.direction); // Rotate the bullet to get the right direction
+        bulletScript1.direction = bulletDirection; // Keep the direction of the first bullet. Get direction in vector3 coords
+        bulletTransform1.rotation = Quaternion.LookRotation(Vector3.forward, bulletScript1.direction); // Rotate the bullet to get the right direction
     }
     #endregion
     #region public void ShootStrait     // Functions of two ennemies
@@ -50,10 +50,10 @@ public class EnemyManagerScript : MonoBehaviour
         // Note: The direction cannot change (ex: if square B is stucked between 2 objects)
         GameObject bullet1 = Instantiate(bullet, new Vector3(currentTransform.position.x + straitDirection.x * 0.4f, currentTransform.position.y + straitDirection.y * 0.4f, 0), bullet.transform.rotation);
         bullet1.name = name;
-        BulletScript bulltBullet1 = bullet1.GetComponent<BulletScript>();
+        BulletScript bulletScript1 = bullet1.GetComponent<BulletScript>();
         Transform bulletTransform1 = bullet1.GetComponent<Transform>(); // Get the bullet transform to rotate it
-        bulltBullet1.direction = straitDirection; // Keep the direction of the first bullet. Get direction in vector3 coords (already calculated in calling function)
-        bulletTransform1.rotation = Quaternion.LookRotation(Vector3.forward, bulltBullet1.direction); // Rotate the bullet to get the right direction
+        bulletScript1.direction = straitDirection; // Keep the direction of the first bullet. Get direction in vector3 coords (already calculated in calling function)
+        bulletTransform1.rotation = Quaternion.LookRotation(Vector3.forward, bulletScript1.direction); // Rotate the bullet to get the right direction
     }
     #endregion
     #region public void ShootLaser      // Functions of two ennemies(only)

@@ -297,9 +297,9 @@ public class PlayerScript : MonoBehaviour
         }
         
     }
-    public static Vector3 CalculatePointOnCircle(double xcentre, double ycentre, double rayon, double xpoint, double ypoint, double thetaARagjouter)
+    public static Vector3 CalculatePointOnCircle(double xcentre, double ycentre, double rayon, double xpoint, double ypoint, double thetaARajouter)
     {
-        double theta = System.Math.Atan2(ypoint - ycentre, xpoint - xcentre)+ thetaARagjouter;
+        double theta = System.Math.Atan2(ypoint - ycentre, xpoint - xcentre)+ thetaARajouter;
         double xp = xcentre+rayon * System.Math.Cos(theta);
         double yp = ycentre+rayon * System.Math.Sin(theta);
         return new Vector3((float)xp,(float)yp, 0);

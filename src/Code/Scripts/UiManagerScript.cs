@@ -139,10 +139,10 @@ public class UiManagerScript : MonoBehaviour
             }
         }
 
-        float dashCortex = player.dashLoadingTimer / player.dashLoadingCouldown;
-        DashGreenRectangle.fillAmount = Mathf.Lerp(DashGreenRectangle.fillAmount, dashCortex, 1);
-        DashGreenRectangle.color = dashGradient.Evaluate(dashCortex);
-        if (dashCortex >= 1)
+        float dashLoadingRatio = player.dashLoadingTimer / player.dashLoadingCouldown;
+        DashGreenRectangle.fillAmount = Mathf.Lerp(DashGreenRectangle.fillAmount, dashLoadingRatio, 1);
+        DashGreenRectangle.color = dashGradient.Evaluate(dashLoadingRatio);
+        if (dashLoadingRatio >= 1)
         {
             DashGreenRectangle.color = dashReadyColor;
         }
