@@ -22,7 +22,7 @@ public class DiamondBScript : MonoBehaviour
     float interShootTimer;
 
 
-    // Riferimenti
+    // References
     [SerializeField] public GameObject Coins;
     [SerializeField] public SpriteRenderer spriteRenderer;
     public GameManagerScript gameManager;

@@ -20,7 +20,7 @@ public class DiamondCScript : MonoBehaviour
     float distanceTimer;
 
 
-    // Riferimenti
+    // References
     [SerializeField] public GameObject laser;
     [SerializeField] public GameObject laserAiming;
     GameObject laserAimingInstance;
@@ -143,7 +143,7 @@ public class DiamondCScript : MonoBehaviour
         float leadSum = Mathf.Abs(leadX) + Mathf.Abs(leadY);
         Vector3 projectileDirection = new Vector3(leadX/leadSum, leadY/leadSum, 0).normalized;
 
-        // Imposta la rotazione della direzione proiettile
+        // Sets the rotation of the projectile direction
         laserAimingTranform.rotation = Quaternion.Lerp(laserAimingInstance.transform.rotation, Quaternion.LookRotation(Vector3.forward, projectileDirection), Time.deltaTime * 10f);
         laserAimingTranform.position = new Vector3(transform.position.x, transform.position.y, 0);
 

@@ -17,7 +17,7 @@ public class LittleTriangleScript : MonoBehaviour
     float scoreValue;
 
 
-    // Riferimenti
+    // References
     [SerializeField] public GameObject Coins;
     [SerializeField] public SpriteRenderer spriteRenderer;
     public GameManagerScript gameManager;
@@ -119,7 +119,7 @@ public class LittleTriangleScript : MonoBehaviour
 
         direction = new Vector3(distanceX / totalDistance, distanceY / totalDistance, 0);
 
-        //Rotazione dello sprite
+        //Sprite rotation
         transform.rotation = Quaternion.LookRotation(Vector3.forward, direction);
 
         if (health <= 0)

@@ -183,7 +183,7 @@ public class TriangleBScript : MonoBehaviour
             soundIndex = 0;
             if (soundIndex >= 0)
             {
-                // 创建独立音频对象
+                // Creates a separate audio object
                 GameObject tempAudio = new GameObject($"TriangleBAudio");
                 AudioSource tempAudioSource = tempAudio.AddComponent<AudioSource>();
 
@@ -193,7 +193,7 @@ public class TriangleBScript : MonoBehaviour
                     tempAudioSource.Play();
                 }
 
-                // 自动销毁
+                // Destroyed once the clip has played
                 Destroy(tempAudio, tempAudioSource.clip != null ? tempAudioSource.clip.length : 0);
             }
 
