@@ -120,7 +120,7 @@ public class PlayerScript : MonoBehaviour
             if (collision.gameObject.name == "laser(Clone)")
             {
                 health -= gameManager.dcDistanceDamage;
-                ParticleSystem instance = Instantiate(bulletParticles, (Vector3)collision.ClosestPoint(transform.position), Quaternion.Euler(0, 0, 0));
+                ParticleSystem instance = Instantiate(bulletParticles, collision.ClosestPoint(transform.position), Quaternion.Euler(0, 0, 0));
                 Destroy(instance.gameObject, 1f);
                 gameManager.SetParticleOptions(instance, 30, gameManager.dcColor + gameManager.grayColor, gameManager.dcColor - gameManager.grayColor);
             }

@@ -184,7 +184,7 @@ public class TriangleBScript : MonoBehaviour
             if (soundIndex >= 0)
             {
                 // Creates a separate audio object
-                GameObject tempAudio = new GameObject($"TriangleBAudio");
+                GameObject tempAudio = new GameObject("TriangleBAudio");
                 AudioSource tempAudioSource = tempAudio.AddComponent<AudioSource>();
 
                 if (tempAudioSource != null && audioClips != null && soundIndex < audioClips.Length)
