@@ -210,7 +210,6 @@ public class SquareCScript : MonoBehaviour
         enemyManagerScript.ShootStrait(transform.rotation * Vector3.left, "squareCBullet", transform);
     }
 
-    static System.Random random = new System.Random();
     public void Shuffle(List<float> list)
     {
         int n = list.Count;
@@ -218,7 +217,7 @@ public class SquareCScript : MonoBehaviour
         while (n > 1)
         {
             n--;
-            int k = random.Next(n + 1);
+            int k = Random.Range(0, n + 1);
             float value = list[k];
             list[k] = list[n];
             list[n] = value;
